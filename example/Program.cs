@@ -23,13 +23,11 @@ namespace SignalMonitoringDispatcherExample
 			Hashtable forceHash = new Hashtable();
 			try
 			{
-				// GetModules comes first, as GetSignals narrows the document to the chosen IED.
 				foreach (Module module in handler.GetModules(args[1], validNames, ref forceHash))
 				{
 					Console.WriteLine("Module " + module.Name + " type " + module.Type + " slot " + module.Slot);
 					foreach (Channel channel in module.Channels)
-						if (channel != null)
-							Console.WriteLine("\tChannel " + channel.Name + " " + channel.Type + " signal " + channel.Signals[0].Name);
+						Console.WriteLine("\tChannel " + channel.Name + " " + channel.Type + " signal " + channel.Signals[0].Name);
 				}
 				foreach (Signal signal in handler.GetSignals(args[1]))
 					Console.WriteLine("Signal " + signal.Name + " " + signal.ConfigReference + " digits " + signal.NumberOfDigits + " after comma " + signal.NumberOfDigitsAfterComma + " unit " + signal.Unit);

@@ -67,10 +67,6 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 					if (temp.Attributes["type"].Value == iedType )
 					{
 						ied = temp;
-						// Replaces the whole loaded document with this device's inner XML, so
-						// later calls on this instance no longer see other IED entries; a second
-						// GetSignals or a GetModules call afterwards searches only this subset.
-						xDoc.LoadXml(temp.InnerXml);
 						break;
 					}
 				}
@@ -82,7 +78,7 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 			}
 			// Signals are gathered from every depth below the chosen IED, so the array holds one
 			// entry per Signal element, in document order.
-			nodeList = xDoc.GetElementsByTagName("Signal");
+			nodeList = ((XmlElement)ied).GetElementsByTagName("Signal");
 			Signal[] signalArray = new Signal[nodeList.Count];
 			int i = 0;
 			foreach (XmlNode temp in nodeList)
@@ -174,6 +170,7 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 
 			nodeList = xDoc.GetElementsByTagName("Module");
 			ArrayList tempArray = new ArrayList();
+			ArrayList tempNames = new ArrayList();
 
 			string n = "";
 
@@ -186,17 +183,17 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 				{
 					n = temp.Attributes["name"].Value.Substring(2);
 					if (safeArrayList.Contains(n) || validNames.Contains(n) )
-						if (!tempArray.Contains(n))
+						if (!tempNames.Contains(n))
 						{
 							bool validChild = false;
 							if (temp.ChildNodes != null)
 							{
 								foreach (XmlNode childNode in temp.ChildNodes)
 								{
-									// A child without refFB always counts as used; with refFB it
-									// counts only when validNames lists that block. A module with
-									// no used child is dropped.
-									if ( childNode.Attributes["refFB"] == null || validNames.Contains(childNode.Attributes["refFB"].Value))
+									// A child element without refFB always counts as used; with
+									// refFB it counts only when validNames lists that block. A
+									// module with no used child is dropped.
+									if ( childNode is XmlElement && (childNode.Attributes["refFB"] == null || validNames.Contains(childNode.Attributes["refFB"].Value)))
 									{
 										validChild = true;
 										break;
@@ -204,7 +201,10 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 								}
 							}
 							if (validChild)
+							{
 								tempArray.Add(temp);
+								tempNames.Add(n);
+							}
 						}
 				}
 			}
@@ -233,7 +233,7 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 					// The channel array is sized by the signals of every used child, because each
 					// Signal below becomes its own single-signal Channel.
 					foreach (XmlNode nodeModuleChild in nodeModule.ChildNodes)
-						if ( nodeModuleChild.Attributes["refFB"] == null || validNames.Contains(nodeModuleChild.Attributes["refFB"].Value))
+						if ( nodeModuleChild is XmlElement && (nodeModuleChild.Attributes["refFB"] == null || validNames.Contains(nodeModuleChild.Attributes["refFB"].Value)))
 							j += nodeModuleChild.ChildNodes.Count;
 
 					Channel[] channelArray = new Channel[j];
@@ -343,6 +343,8 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 					{
 						new PCMToolException(resourceManager.GetString("invalidXMLFile")+" "+resourceManager.GetString("moduleAttributesNotDefined"));
 					}
+					// Children that are not Signals make no Channel, so the array is cut to those made.
+					Array.Resize(ref channelArray, j);
 					moduleArray[i].Channels = channelArray;
 					i++;
 				}
@@ -362,7 +364,6 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 		public string GetFirstInnerText(string text)
 		{
 
-			// After GetSignals this searches only inside the chosen IED's content.
 			XmlNodeList nodeList = xDoc.GetElementsByTagName(text);
 
 			if (nodeList.Count>0)

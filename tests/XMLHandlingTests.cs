@@ -27,7 +27,7 @@ namespace SignalMonitoringDispatcherTests
 		private const string TwoIeds =
 			"<Root><IED type='A'><Set><Signal name='S1'><ConfigReference>FB.I</ConfigReference>" +
 			"<NumberOfDigits>4</NumberOfDigits><NumberOfDigitsAfterComma>2</NumberOfDigitsAfterComma><Unit>A</Unit></Signal>" +
-			"<Description>first</Description></Set></IED>" +
+			"</Set><Description>first</Description></IED>" +
 			"<IED type='B'><Set><Signal name='S2'/><Description>second</Description></Set></IED></Root>";
 
 		[Fact]
@@ -41,8 +41,9 @@ namespace SignalMonitoringDispatcherTests
 		[Fact]
 		public void GetSignalsReturnsTheSignalsOfTheType()
 		{
-			Signal[] signals = Load(TwoIeds).GetSignals("A");
-			Signal s = Assert.Single(signals);
+			XMLHandling handler = Load(TwoIeds);
+			Assert.Equal("S2", Assert.Single(handler.GetSignals("B")).Name);
+			Signal s = Assert.Single(handler.GetSignals("A"));
 			Assert.Equal(("S1", "FB.I", 4, 2, "A"), (s.Name, s.ConfigReference, s.NumberOfDigits, s.NumberOfDigitsAfterComma, s.Unit));
 		}
 
@@ -58,7 +59,7 @@ namespace SignalMonitoringDispatcherTests
 		public void GetModulesMakesAChannelPerSignal()
 		{
 			Hashtable forceHash = new Hashtable();
-			Module[] modules = Load("<Root><IED type='A'/><Module name='01AIM' type='AI' slot='3'>" +
+			Module[] modules = Load("<Root><IED type='A'/><Module name='01AIM' type='AI' slot='3'><!-- AI card -->" +
 				"<Channel name='C1' type='analog' refFB='FB1'><Signal name='S1'><Unit>A</Unit></Signal><Signal name='S2'/></Channel>" +
 				"</Module></Root>").GetModules("A", new ArrayList { "AIM", "FB1" }, ref forceHash);
 			Module m = Assert.Single(modules);
@@ -102,12 +103,9 @@ namespace SignalMonitoringDispatcherTests
 		}
 
 		[Fact]
-		public void GetFirstInnerTextIsEmptyWithoutTagAndSearchesTheChosenIedAfterGetSignals()
+		public void GetFirstInnerTextIsEmptyWithoutTag()
 		{
-			XMLHandling handler = Load(TwoIeds);
-			Assert.Equal("", handler.GetFirstInnerText("Missing"));
-			handler.GetSignals("B");
-			Assert.Equal("second", handler.GetFirstInnerText("Description"));
+			Assert.Equal("", Load(TwoIeds).GetFirstInnerText("Missing"));
 		}
 
 		[Fact]
