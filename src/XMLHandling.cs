@@ -220,7 +220,6 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 			Module[] moduleArray = new Module[tempArray.Count];
 			int i = 0;
 			int j = 0;
-			int numberOfUsedSignals = 0;
 			foreach (XmlNode nodeModule in tempArray)
 			{
 				// Every stored node was taken from the Module list, so this test always passes and
@@ -244,10 +243,6 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 						{
 							if ( nodeChannel.Attributes["refFB"] == null || validNames.Contains(nodeChannel.Attributes["refFB"].Value))
 							{
-								// This array is filled but never handed on; each signal is kept
-								// only through its own Channel.
-								Signal[] signalArray = new Signal[nodeChannel.ChildNodes.Count];
-								numberOfUsedSignals = 0;
 								foreach (XmlNode nodeSignal in nodeChannel.ChildNodes)
 								{
 									if (nodeSignal.Name == "Signal")
@@ -301,8 +296,6 @@ namespace DRAVEVIO.FI.SignalMonitoringDispatcher
 											new PCMToolException(resourceManager.GetString("invalidXMLFile")+" "+resourceManager.GetString("signalValueNotDefined"));
 										}
 										tSig.Parent = FBC;
-										signalArray[numberOfUsedSignals] = tSig;
-										numberOfUsedSignals++;
 										try
 										{
 											FBC.Name = nodeChannel.Attributes["name"].Value;
